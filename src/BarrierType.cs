@@ -1,0 +1,5 @@
+public enum BarrierType {
+    net,
+    circle,
+    cube
+}
