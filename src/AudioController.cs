@@ -13,7 +13,9 @@ public class AudioController : Singleton<AudioController> {
         XintiaoKuai,
         XintiaoMan,
         Success,
-        AddDiamond
+        AddDiamond,
+        BaoJingZhong,
+        BaoJingKaiShi
     }
     [SerializeField]
     private AudioClip BJ;
@@ -31,6 +33,10 @@ public class AudioController : Singleton<AudioController> {
     private AudioClip Success;
     [SerializeField]
     private AudioClip AddDiamond;
+    [SerializeField]
+    private AudioClip BaoJingZhong;
+    [SerializeField]
+    private AudioClip BaoJingKaiShi;
     private AudioSource backgroundSource;
     private AudioSource effectSrource;
     private Dictionary<AudioType, AudioClip> clips;
@@ -66,13 +72,15 @@ public class AudioController : Singleton<AudioController> {
         clips.Add(AudioType.XintiaoMan, XintiaoMan);
         clips.Add(AudioType.Success, Success);
         clips.Add(AudioType.AddDiamond, AddDiamond);
+        clips.Add(AudioType.BaoJingZhong, BaoJingZhong);
+        clips.Add(AudioType.BaoJingKaiShi, BaoJingKaiShi);
     }
     /// <summary>
     /// 播放
     /// </summary>
     /// <param name="isBackground">是否是背景音乐</param>
     /// <param name="delay">播放样本的延迟</param>
-    public void Play(AudioType type, bool isBackground, UInt16 delay = 0) {
+    public void Play(AudioType type, bool isBackground = false, UInt16 delay = 0) {
         if (type == AudioType.none)
             return;
         if (!clips[type]) {

@@ -248,7 +248,7 @@ public class Level : Singleton<Level>
                 if (modelData.barriers.Count > zhangAiWu.GetInt32(2))
                 {
                     Base_Barrier a = Instantiate(modelData.barriers[zhangAiWu.GetInt32(2)]).GetComponent<Base_Barrier>();
-                    if (a.barrierType == barrierType.net) a.transform.SetParent(netCanvas);
+                    if (a.barrierType == BarrierType.net) a.transform.SetParent(netCanvas);
                     a.rect = new Rect(new Vector3(zhangAiWu.GetFloat(6), zhangAiWu.GetFloat(7)), new Vector2(zhangAiWu.GetFloat(3), zhangAiWu.GetFloat(4)));
                     a.angle = zhangAiWu.GetFloat(5);
                     barriers.Add(a);
