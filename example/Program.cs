@@ -86,6 +86,9 @@ public static class Program
         string line = indent + go.name + string.Format(CultureInfo.InvariantCulture, " ({0:F2}, {1:F2})", p.x, p.y);
         var text = go.GetComponent<Text>();
         if (text != null) line += " \"" + text.text + "\"";
+        var toggle = go.GetComponent<Toggle>();
+        if (toggle != null) line += toggle.isOn ? " on" : " off";
+        if (go.transform.localScale.x != 1) line += string.Format(CultureInfo.InvariantCulture, " scale {0:F2}", go.transform.localScale.x);
         var graphic = go.GetComponent<Graphic>();
         var sprite = go.GetComponent<SpriteRenderer>();
         if (graphic != null) line += " " + graphic.color;

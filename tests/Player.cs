@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -24,6 +25,12 @@ public class Player
             Console.SetOut(console);
         }
         return output.ToString();
+    }
+
+    /// <summary>What each show printed.</summary>
+    public string[] Shows(string commands, params string[] args) {
+        return Play(commands, args).Split(new[] { "> show\n" }, StringSplitOptions.None).Skip(1)
+            .Select(s => s.Contains("\n> ") ? s.Substring(0, s.IndexOf("\n> ")) : s).ToArray();
     }
 
     /// <summary>Boots once so that the save is copied, then changes it as the test needs.</summary>
