@@ -187,6 +187,7 @@ public class Level : Singleton<Level>
             pauseTime -= Time.deltaTime;
             if (pauseTime < 0)
             {
+                isPause = false;
                 GameSetting.timeScale = 15f;
                 Singleton<AudioController>.Instance.Play(AudioController.AudioType.BJ, true);
                 if (levelUI) levelUI.CloseAdjustUI();
