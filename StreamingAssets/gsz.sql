@@ -21,7 +21,7 @@ INSERT INTO gszM_GuanQia_HongXin VALUES
   (2, 2, 2.0, 0.0, 0.0, 2.0, 0.0),
   (3, 3, 3.0, 0.0, 0.0, 3.0, 0.0),
   (4, 4, 0.0, 0.0, 0.0, 0.0, 0.0),
-  (5, 5, 3.0, -4.0, 1.0, 3.0, 4.0);
+  (5, 5, 3.0, -4.0, 1.3, 3.0, 4.0);
 
 -- LeiXing: 0 net, 1 circle, 2 cube
 INSERT INTO gszM_GuanQia_ZhangAiWu VALUES

@@ -19,10 +19,11 @@ public static class Program
     /// folder for persistent data.</summary>
     public static void Run(string[] args, TextReader commands) {
         string scene = "scene1", folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "persistent");
-        int level = 1;
+        int level = 1, number;
         foreach (var arg in args) {
             if (Scenes.names.Contains(arg)) scene = arg;
-            else if (!int.TryParse(arg, out level)) folder = arg;
+            else if (int.TryParse(arg, out number)) level = number;
+            else folder = arg;
         }
         Directory.CreateDirectory(folder);
         Application.persistentDataPath = folder;
@@ -56,16 +57,23 @@ public static class Program
         }
     }
 
-    /// <summary>The active object of that name, else the one whose text reads it: pressed, then released.</summary>
+    /// <summary>The active object of that name, else the clickable one whose text reads it: pressed, then released.</summary>
     static void Click(string name) {
         var all = Engine.Roots.SelectMany(Active).ToList();
         var target = all.FirstOrDefault(go => go.name == name)
-            ?? all.FirstOrDefault(go => go.GetComponent<Text>() != null && go.GetComponent<Text>().text == name);
+            ?? all.FirstOrDefault(go => go.GetComponent<Text>() != null && go.GetComponent<Text>().text == name && Clickable(go));
         if (target == null) { Console.WriteLine("nothing to click: " + name); return; }
         foreach (bool down in new[] { true, false }) {
             try { EventSystem.current.Touch(target, down); } catch (Exception e) { Debug.LogError(e); }
             Engine.Frame();
         }
+    }
+
+    /// <summary>Whether a button, toggle or pointer handler stands on the object or above it.</summary>
+    static bool Clickable(GameObject go) {
+        for (var t = go.transform; t != null; t = t.parent)
+            if (t.GetComponents<Component>().Any(c => c is Button || c is Toggle || c is IPointerUpHandler)) return true;
+        return false;
     }
 
     static System.Collections.Generic.IEnumerable<GameObject> Active(GameObject go) {
@@ -88,6 +96,7 @@ public static class Program
         if (text != null) line += " \"" + text.text + "\"";
         var toggle = go.GetComponent<Toggle>();
         if (toggle != null) line += toggle.isOn ? " on" : " off";
+        if (go.transform.rotation.eulerAngles.z != 0) line += string.Format(CultureInfo.InvariantCulture, " angle {0:F0}", go.transform.rotation.eulerAngles.z);
         if (go.transform.localScale.x != 1) line += string.Format(CultureInfo.InvariantCulture, " scale {0:F2}", go.transform.localScale.x);
         var graphic = go.GetComponent<Graphic>();
         var sprite = go.GetComponent<SpriteRenderer>();

@@ -149,7 +149,7 @@ static class Scenes
         } else {
             go.AddComponent<Weapon_Axe>();
             go.AddComponent<CircleCollider2D>().radius = 0.4f;
-            data.XuanZhuanJiaoDu = 720;
+            data.XuanZhuanJiaoDu = 450;
         }
         go.AddComponent<Rigidbody2D>();
         var touch = Make("touch", go.transform, false, GameSetting.WeaponSonLayer).AddComponent<CircleCollider2D>();
