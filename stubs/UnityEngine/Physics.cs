@@ -82,18 +82,6 @@ namespace UnityEngine
     {
         static HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
 
-        static List<T> Live<T>() where T : Component {
-            var all = new List<T>();
-            foreach (var go in Engine.roots.ToList()) Gather(go, all);
-            return all;
-        }
-
-        static void Gather<T>(GameObject go, List<T> into) {
-            if (!go.activeInHierarchy) return;
-            into.AddRange(go.GetComponents<T>());
-            foreach (var ch in go.transform.children) Gather(ch.gameObject, into);
-        }
-
         static bool Touch(Collider2D a, Collider2D b) {
             var circle = a as CircleCollider2D ?? b as CircleCollider2D;
             if (circle != null) return (circle == a ? b : a).Distance(circle.center) <= circle.worldRadius;
@@ -103,8 +91,8 @@ namespace UnityEngine
         }
 
         internal static void Step(float dt) {
-            foreach (var body in Live<Rigidbody2D>()) body.Step(dt);
-            var solid = Live<Collider2D>().Where(c => !c.isTrigger).ToList();
+            foreach (var body in Engine.Live<Rigidbody2D>()) body.Step(dt);
+            var solid = Engine.Live<Collider2D>().Where(c => !c.isTrigger).ToList();
             var now = new HashSet<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < solid.Count; i++)
                 for (int j = i + 1; j < solid.Count; j++) {
@@ -130,7 +118,7 @@ namespace UnityEngine
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) {
-            return Live<Collider2D>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Distance(point) <= radius).ToArray();
+            return Engine.Live<Collider2D>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Distance(point) <= radius).ToArray();
         }
     }
 }
