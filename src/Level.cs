@@ -146,7 +146,7 @@ public class Level : Singleton<Level>
     {
         if (Input.GetMouseButtonDown(0))
         {
-            if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+            if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
             {
                 if (currentLevel > 0 && pauseTime > 0)
                 {
@@ -154,7 +154,7 @@ public class Level : Singleton<Level>
                     RaycastHit2D hit = Physics2D.Raycast(point, Vector2.zero, 100, LayerMask.GetMask("WeaponSon"));
                     if (hit && hit.transform && isPause)
                     {
-                        Base_Weapon iFace = hit.transform.GetComponent<Base_Weapon>() ?? hit.transform.parent.GetComponent<Base_Weapon>();
+                        Base_Weapon iFace = hit.transform.GetComponent<Base_Weapon>() ? hit.transform.GetComponent<Base_Weapon>() : hit.transform.parent.GetComponent<Base_Weapon>();
                         levelUI.ShowAdjustUI(iFace);
                     }
                     else
@@ -235,7 +235,7 @@ public class Level : Singleton<Level>
             while (_boss.Read())
             {
                 GameObject a = Instantiate(modelData.boss);
-                Boss b = a.GetComponent<Boss>() ?? a.AddComponent<Boss>();
+                Boss b = a.GetComponent<Boss>() ? a.GetComponent<Boss>() : a.AddComponent<Boss>();
                 b.Set(new Vector2(_boss.GetFloat(2), _boss.GetFloat(3)), new Vector2(_boss.GetFloat(5), _boss.GetFloat(6)), _boss.GetFloat(4));
 
                 boss.Add(b);

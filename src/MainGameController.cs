@@ -134,6 +134,7 @@ public class MainGameController : Singleton<MainGameController> {
             //如果动画正在较进行，则直接增加钻石而不播放动画
             StopCoroutine(addDiamondCoroutine);
             ZuanShi += preAddCount;
+            addDiamondCoroutine = null;
         }
     }
     IEnumerator CoolCoroutine() {

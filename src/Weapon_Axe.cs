@@ -28,7 +28,7 @@ public class Weapon_Axe : Base_Weapon
             throw new UnityException(gameObject.name + "身上没有武器数据");
         }
 
-        _selfRB = GetComponent<Rigidbody2D>() ?? gameObject.AddComponent<Rigidbody2D>();
+        _selfRB = GetComponent<Rigidbody2D>() ? GetComponent<Rigidbody2D>() : gameObject.AddComponent<Rigidbody2D>();
         _selfRB.mass = data.WuQiZhiLiang == 0 ? _selfRB.mass : data.WuQiZhiLiang;
         _selfRB.drag = 0;
         _selfRB.angularDrag = 0;

@@ -30,7 +30,7 @@ public class Weapon_Bomb : Base_Weapon
             throw new UnityException(gameObject.name + "身上没有武器数据");
         }
 
-        _selfRB = GetComponent<Rigidbody2D>() ?? gameObject.AddComponent<Rigidbody2D>();
+        _selfRB = GetComponent<Rigidbody2D>() ? GetComponent<Rigidbody2D>() : gameObject.AddComponent<Rigidbody2D>();
         _selfRB.mass = data.WuQiZhiLiang == 0 ? selfRB.mass : data.WuQiZhiLiang;
         _selfRB.drag = 0;
         _selfRB.angularDrag = 0;
@@ -41,6 +41,7 @@ public class Weapon_Bomb : Base_Weapon
     {
         _selfRB.position = position;
         _selfRB.velocity = velocity.normalized * data.WuQiYiSu / GameSetting.timeScale;
+        _selfRB.constraints = RigidbodyConstraints2D.None;
         if (bomb!=null)StopCoroutine(bomb);
         bomb = StartCoroutine(Bomb(data.ZuoYongShiJian));
     }

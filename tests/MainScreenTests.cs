@@ -53,4 +53,10 @@ public class MainScreenTests
         Assert.Contains("zuanshi (960.00, 540.00) \"10\"", shows[2]);
         Assert.Equal("10", player.Execute("SELECT ZuanShiShu FROM gszP_WanJia"));
     }
+
+    [Fact]
+    public void Ad_reward_cut_short_by_a_level_is_credited_once() {
+        player.Play("wait 4.2\nclick ad\nwait 0.2\nclick 1\nclick start\nwait 6\nclick backMain\nwait 0.5\nclick ad\nwait 2\n");
+        Assert.Equal("21", player.Execute("SELECT ZuanShiShu FROM gszP_WanJia"));
+    }
 }
