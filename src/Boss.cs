@@ -23,7 +23,7 @@ public class Boss : MonoBehaviour {
         }
     }
     private void OnCollisionEnter2D(Collision2D other) {
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
         Singleton<AudioController>.Instance.Stop(true);
         Singleton<AudioController>.Instance.Play(AudioController.AudioType.Siwang, false);
         var bz = GameObject.Instantiate(Singleton<Level>.Instance.modelData.baozhaModel);

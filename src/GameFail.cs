@@ -15,7 +15,7 @@ public class GameFail : MonoBehaviour
             Singleton<Level>.Instance.BackMain();
         });
         cross.onClick.AddListener(() => {
-            if (Singleton<MainGameController>.Instance.ZuanShi - 10 >= 0) {
+            if (Singleton<MainGameController>.Instance.ZuanShi - GameSetting.crossCost >= 0) {
                 Singleton<AudioController>.Instance.Play(AudioController.AudioType.Dianji, false, 0);
                 Singleton<Level>.Instance.Cross();
             } else {
@@ -30,6 +30,6 @@ public class GameFail : MonoBehaviour
 
     void OnEnable() {
         cross.gameObject.SetActive(Singleton<SelectLevel>.Instance.selectLevel == Singleton<SelectLevel>.Instance.passingLevel);
-        cross.GetComponentInChildren<Text>().color = Singleton<MainGameController>.Instance.ZuanShi - 10 < 0 ? Color.red : Color.white;
+        cross.GetComponentInChildren<Text>().color = Singleton<MainGameController>.Instance.ZuanShi - GameSetting.crossCost < 0 ? Color.red : Color.white;
     }
 }

@@ -13,7 +13,7 @@ public class GamePause : MonoBehaviour
         panel.onClick.AddListener(() => { gameObject.SetActive(false); });
         backMain.onClick.AddListener(() => { Singleton<Level>.Instance.BackMain(); });
         cross.onClick.AddListener(() => {
-            if (Singleton<MainGameController>.Instance.ZuanShi - 10 >= 0) {
+            if (Singleton<MainGameController>.Instance.ZuanShi - GameSetting.crossCost >= 0) {
                 Singleton<Level>.Instance.Cross();
             }
         });
@@ -24,7 +24,7 @@ public class GamePause : MonoBehaviour
         preTimeScale = GameSetting.timeScale;
         GameSetting.timeScale = 0;
         cross.gameObject.SetActive(Singleton<SelectLevel>.Instance.selectLevel == Singleton<SelectLevel>.Instance.passingLevel);
-        cross.GetComponentInChildren<Text>().color = Singleton<MainGameController>.Instance.ZuanShi - 10 < 0 ? Color.red : Color.white;
+        cross.GetComponentInChildren<Text>().color = Singleton<MainGameController>.Instance.ZuanShi - GameSetting.crossCost < 0 ? Color.red : Color.white;
     }
 
     void OnDisable() {

@@ -18,7 +18,7 @@ public class GameSetting {
     //穿越模式素材剪切时间
     public const float clipByTime = 0.5f;
 
-    public static float _timeScale = 1;
+    public static float _timeScale = defaultScale;
 
     public static float timeScale {
         get {

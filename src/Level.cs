@@ -137,7 +137,7 @@ public class Level : Singleton<Level>
             {
                 levelUI.CloseAdjustUI();
             }
-            GameSetting.timeScale = 15f;
+            GameSetting.timeScale = GameSetting.normalScale;
             Singleton<AudioController>.Instance.Play(AudioController.AudioType.BJ, true);
         }
     }
@@ -151,7 +151,7 @@ public class Level : Singleton<Level>
                 if (currentLevel > 0 && pauseTime > 0)
                 {
                     Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    RaycastHit2D hit = Physics2D.Raycast(point, Vector2.zero, 100, LayerMask.GetMask("WeaponSon"));
+                    RaycastHit2D hit = Physics2D.Raycast(point, Vector2.zero, 100, LayerMask.GetMask(GameSetting.WeaponSonLayer));
                     if (hit && hit.transform && isPause)
                     {
                         Base_Weapon iFace = hit.transform.GetComponent<Base_Weapon>() ? hit.transform.GetComponent<Base_Weapon>() : hit.transform.parent.GetComponent<Base_Weapon>();
@@ -174,7 +174,7 @@ public class Level : Singleton<Level>
     {
         if (pauseTime > 0)
         {
-            GameSetting.timeScale = 0.8f;
+            GameSetting.timeScale = GameSetting.pauseScale;
         }
         else
         {
@@ -188,7 +188,7 @@ public class Level : Singleton<Level>
             if (pauseTime < 0)
             {
                 isPause = false;
-                GameSetting.timeScale = 15f;
+                GameSetting.timeScale = GameSetting.normalScale;
                 Singleton<AudioController>.Instance.Play(AudioController.AudioType.BJ, true);
                 if (levelUI) levelUI.CloseAdjustUI();
                 yield break;
@@ -207,7 +207,7 @@ public class Level : Singleton<Level>
     /// </summary>
     IEnumerator LoadGame(int level)
     {
-        GameSetting.timeScale = 15f;
+        GameSetting.timeScale = GameSetting.normalScale;
 
         netCanvas = Instantiate(modelData.netCanvas).transform;
 
@@ -300,7 +300,7 @@ public class Level : Singleton<Level>
             yield return new WaitForSecondsRealtime(1);
         }
         levelUI.waitTimeText.gameObject.SetActive(false);
-        GameSetting.timeScale = 15f;
+        GameSetting.timeScale = GameSetting.normalScale;
         Singleton<AudioController>.Instance.Play(AudioController.AudioType.BJ, true);
         levelUI.on_off = true;
     }
@@ -345,25 +345,25 @@ public class Level : Singleton<Level>
 
     public void BackMain()
     {
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
         ExitGame();
     }
 
     public void Restart()
     {
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
         ExitGame();
         Singleton<SelectLevel>.Instance.StartLevel(Singleton<SelectLevel>.Instance.selectLevel);
     }
 
     public void Cross()
     {
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
         if (Singleton<SelectLevel>.Instance.passingLevel == Singleton<SelectLevel>.Instance.selectLevel)
         {
             using (SQLite sql = new SQLite(DataBase.Instance.databasePath))
             {
-                sql.UpdateData("gszP_WanJia", new[] { "YiXingJieSuoGuanQia = YiXingJieSuoGuanQia + 1", "ZuanShiShu  = ZuanShiShu - " + 10 }, null);
+                sql.UpdateData("gszP_WanJia", new[] { "YiXingJieSuoGuanQia = YiXingJieSuoGuanQia + 1", "ZuanShiShu  = ZuanShiShu - " + GameSetting.crossCost }, null);
             }
         }
         ExitGame();
@@ -371,7 +371,7 @@ public class Level : Singleton<Level>
 
     public void NextLevel()
     {
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
         ExitGame();
         Singleton<SelectLevel>.Instance.StartLevel(Singleton<SelectLevel>.Instance.selectLevel);
     }
@@ -381,7 +381,7 @@ public class Level : Singleton<Level>
     /// </summary>
     public void Success()
     {
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
         pauseCanvas.gameObject.SetActive(false);
         Singleton<AudioController>.Instance.Stop(true);
         Singleton<AudioController>.Instance.Play(AudioController.AudioType.Success);
@@ -392,7 +392,7 @@ public class Level : Singleton<Level>
             int jingli = 2;
             using (SQLite sql = new SQLite(DataBase.Instance.databasePath))
             {
-                sql.UpdateData("gszP_WanJia", new[] { "YiXingJieSuoGuanQia = " + (Singleton<SelectLevel>.Instance.passingLevel + 1), "ZuanShiShu = ZuanShiShu + " + zuanshi, "JingliShu = " + Mathf.Min(30,Singleton<MainGameController>.Instance.Jingli + jingli) }, null);
+                sql.UpdateData("gszP_WanJia", new[] { "YiXingJieSuoGuanQia = " + (Singleton<SelectLevel>.Instance.passingLevel + 1), "ZuanShiShu = ZuanShiShu + " + zuanshi, "JingliShu = " + Mathf.Min(MainGameController.JingliLimit,Singleton<MainGameController>.Instance.Jingli + jingli) }, null);
             }
 
         }
@@ -416,7 +416,7 @@ public class Level : Singleton<Level>
         Singleton<AudioController>.Instance.Stop(true);
 
         isFail = true;
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
         print("游戏失败");
         if (failCoroutine != null) StopCoroutine(failCoroutine);
         failCoroutine = StartCoroutine(FailCoroutine());
@@ -471,6 +471,6 @@ public class Level : Singleton<Level>
         if (pauseCanvas) pauseCanvas.gameObject.SetActive(false);
         if (mainActivity) mainActivity.SetActive(true);
 
-        GameSetting.timeScale = 1;
+        GameSetting.timeScale = GameSetting.defaultScale;
     }
 }

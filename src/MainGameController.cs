@@ -49,11 +49,11 @@ public class MainGameController : Singleton<MainGameController> {
         }
 
         set {
-            _jingli = Mathf.Min(value, 30);
+            _jingli = Mathf.Min(value, JingliLimit);
             using (SQLite sql = new SQLite(DataBase.Instance.databasePath)) {
                 sql.UpdateData("gszP_WanJia", new string[] { "JingliShu = " + _jingli }, null);
             }
-            JingliText.text = _jingli + "/" + 30;
+            JingliText.text = _jingli + "/" + JingliLimit;
         }
     }
     public int ZuanShi {

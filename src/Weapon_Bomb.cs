@@ -70,7 +70,7 @@ public class Weapon_Bomb : Base_Weapon
                 zySR.transform.localScale = scale;
             }
         }
-        Collider2D[] tempResult = Physics2D.OverlapCircleAll(transform.position, data.ZuoYongBanJing, LayerMask.GetMask("Weapon"));
+        Collider2D[] tempResult = Physics2D.OverlapCircleAll(transform.position, data.ZuoYongBanJing, LayerMask.GetMask(GameSetting.WeaponLayer));
         List<Rigidbody2D> results = new List<Rigidbody2D>();
         foreach (Collider2D item in tempResult)
         {
@@ -84,7 +84,7 @@ public class Weapon_Bomb : Base_Weapon
             item.AddForce((item.transform.position - transform.position).normalized * data.ZuoYongLi, ForceMode2D.Impulse);
         }
 
-        Collider2D bossResult = Physics2D.OverlapCircle(transform.position, data.ZuoYongBanJing, LayerMask.GetMask("Boss"));
+        Collider2D bossResult = Physics2D.OverlapCircle(transform.position, data.ZuoYongBanJing, LayerMask.GetMask(GameSetting.BossLayer));
         if (bossResult && bossResult.transform)
         {
             Singleton<Level>.Instance.Fail();
