@@ -19,11 +19,10 @@ public class Barrier_Net : Base_Barrier
     public override Rect rect {
         get {
             // 解析到真实位置
-            Rect r = new Rect(selfRT.position.x,
-                             selfRT.position.y,
-                             selfRT.sizeDelta.x,
-                             selfRT.sizeDelta.y);
-            return r;
+            return new Rect(selfRT.position.x,
+                            selfRT.position.y,
+                            selfRT.sizeDelta.x,
+                            selfRT.sizeDelta.y);
         }
         set {
             //解析到UI尺寸

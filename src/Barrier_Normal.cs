@@ -10,8 +10,7 @@ public class Barrier_Normal : Base_Barrier
 
     public override Rect rect {
         get {
-            Rect re = new Rect(selfSR.transform.position.x, selfSR.transform.position.y, selfSR.transform.localScale.x, selfSR.transform.localScale.y);
-            return re;
+            return new Rect(selfSR.transform.position.x, selfSR.transform.position.y, selfSR.transform.localScale.x, selfSR.transform.localScale.y);
         }
 
         set {

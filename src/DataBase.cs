@@ -46,14 +46,11 @@ public class DataBase : MonoBehaviour
         yield return www;
 
         databasePath = Path.Combine(Application.persistentDataPath, path);
+        if (!File.Exists(databasePath))
         {
-            string destPath = databasePath;
-            if (!File.Exists(destPath))
-            {
-                File.WriteAllBytes(destPath, www.bytes);
-            }
-            yield return null;
+            File.WriteAllBytes(databasePath, www.bytes);
         }
+        yield return null;
         isReady = true;
     }
 }

@@ -132,7 +132,6 @@ public class SelectLevel : Singleton<SelectLevel>
     Vector3 prePos;
     IEnumerator FocusCenter(int dir) {
         Vector3 temp_offset = Vector3.zero;
-        float changeRate = 0.5f;
         //两个挨着的画布的中心在xy平面上距离一个画布宽度
         if (dir == -1) {
             temp_offset = transform.position - Vector3.right * Screen.width - centerGroup.transform.position;
