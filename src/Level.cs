@@ -154,8 +154,8 @@ public class Level : Singleton<Level>
                     RaycastHit2D hit = Physics2D.Raycast(point, Vector2.zero, 100, LayerMask.GetMask(GameSetting.WeaponSonLayer));
                     if (hit && hit.transform && isPause)
                     {
-                        Base_Weapon iFace = hit.transform.GetComponent<Base_Weapon>() ? hit.transform.GetComponent<Base_Weapon>() : hit.transform.parent.GetComponent<Base_Weapon>();
-                        levelUI.ShowAdjustUI(iFace);
+                        Base_Weapon weapon = hit.transform.GetComponent<Base_Weapon>() ? hit.transform.GetComponent<Base_Weapon>() : hit.transform.parent.GetComponent<Base_Weapon>();
+                        levelUI.ShowAdjustUI(weapon);
                     }
                     else
                     {
@@ -234,11 +234,11 @@ public class Level : Singleton<Level>
             Mono.Data.Sqlite.SqliteDataReader _boss = sql.SelectFullTableData("gszM_GuanQia_HongXin", new[] { "GuanQiaID = " + level });
             while (_boss.Read())
             {
-                GameObject a = Instantiate(modelData.boss);
-                Boss b = a.GetComponent<Boss>() ? a.GetComponent<Boss>() : a.AddComponent<Boss>();
-                b.Set(new Vector2(_boss.GetFloat(2), _boss.GetFloat(3)), new Vector2(_boss.GetFloat(5), _boss.GetFloat(6)), _boss.GetFloat(4));
+                GameObject bossObject = Instantiate(modelData.boss);
+                Boss newBoss = bossObject.GetComponent<Boss>() ? bossObject.GetComponent<Boss>() : bossObject.AddComponent<Boss>();
+                newBoss.Set(new Vector2(_boss.GetFloat(2), _boss.GetFloat(3)), new Vector2(_boss.GetFloat(5), _boss.GetFloat(6)), _boss.GetFloat(4));
 
-                boss.Add(b);
+                boss.Add(newBoss);
             }
             _boss.Close();
 
@@ -248,11 +248,11 @@ public class Level : Singleton<Level>
             {
                 if (modelData.barriers.Count > zhangAiWu.GetInt32(2))
                 {
-                    Base_Barrier a = Instantiate(modelData.barriers[zhangAiWu.GetInt32(2)]).GetComponent<Base_Barrier>();
-                    if (a.barrierType == BarrierType.net) a.transform.SetParent(netCanvas);
-                    a.rect = new Rect(new Vector3(zhangAiWu.GetFloat(6), zhangAiWu.GetFloat(7)), new Vector2(zhangAiWu.GetFloat(3), zhangAiWu.GetFloat(4)));
-                    a.angle = zhangAiWu.GetFloat(5);
-                    barriers.Add(a);
+                    Base_Barrier barrier = Instantiate(modelData.barriers[zhangAiWu.GetInt32(2)]).GetComponent<Base_Barrier>();
+                    if (barrier.barrierType == BarrierType.net) barrier.transform.SetParent(netCanvas);
+                    barrier.rect = new Rect(new Vector3(zhangAiWu.GetFloat(6), zhangAiWu.GetFloat(7)), new Vector2(zhangAiWu.GetFloat(3), zhangAiWu.GetFloat(4)));
+                    barrier.angle = zhangAiWu.GetFloat(5);
+                    barriers.Add(barrier);
                 }
                 else
                 {
@@ -268,12 +268,12 @@ public class Level : Singleton<Level>
             {
                 if (modelData.weapons.Count > wuqi.GetInt32(2))
                 {
-                    Base_Weapon a = Instantiate(modelData.weapons[wuqi.GetInt32(2)]).GetComponent<Base_Weapon>();
-                    a.Init();
-                    a.Set(new Vector2(wuqi.GetFloat(3), wuqi.GetFloat(4)), new Vector2(wuqi.GetFloat(5), wuqi.GetFloat(6)));
-                    weapons.Add(a);
+                    Base_Weapon weapon = Instantiate(modelData.weapons[wuqi.GetInt32(2)]).GetComponent<Base_Weapon>();
+                    weapon.Init();
+                    weapon.Set(new Vector2(wuqi.GetFloat(3), wuqi.GetFloat(4)), new Vector2(wuqi.GetFloat(5), wuqi.GetFloat(6)));
+                    weapons.Add(weapon);
                     Vector3 dir = new Vector3(wuqi.GetFloat(5), wuqi.GetFloat(6), 0);
-                    a.transform.right = dir;
+                    weapon.transform.right = dir;
                 }
                 else
                 {

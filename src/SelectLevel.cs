@@ -109,18 +109,18 @@ public class SelectLevel : Singleton<SelectLevel>
                 rightGroup.transform.localPosition += offsetPos;
                 prePos = touch.position;
             } else if(touch.phase == TouchPhase.Ended) {
-                float absOffsetX = (EvilMath.to_Vector3(touch.position) - downPos).x / Screen.width;
-                if (Mathf.Abs(absOffsetX) <= handleRate || absOffsetX < -handleRate && centerGroupID == totalGroupCount || absOffsetX > handleRate && centerGroupID == 1) {
+                float offsetRate = (EvilMath.to_Vector3(touch.position) - downPos).x / Screen.width;
+                if (Mathf.Abs(offsetRate) <= handleRate || offsetRate < -handleRate && centerGroupID == totalGroupCount || offsetRate > handleRate && centerGroupID == 1) {
                     if (focusCoroutine != null) {
                         StopCoroutine(focusCoroutine);
                     }
                     focusCoroutine = StartCoroutine(FocusCenter(0));
-                } else if (absOffsetX < -handleRate) {
+                } else if (offsetRate < -handleRate) {
                     if (focusCoroutine != null) {
                         StopCoroutine(focusCoroutine);
                     }
                     focusCoroutine = StartCoroutine(FocusCenter(-1));
-                }else if (absOffsetX > handleRate) {
+                }else if (offsetRate > handleRate) {
                     if (focusCoroutine != null) {
                         StopCoroutine(focusCoroutine);
                     }

@@ -4,22 +4,22 @@ using UnityEngine;
 [RequireComponent(typeof(SpriteRenderer))]
 public class TotalScreenSprite : MonoBehaviour {
 	SpriteRenderer sr;
-	string s;
+	string spriteName;
 	// Use this for initialization
 	void Start () {
 		sr = GetComponent<SpriteRenderer> ();
 		if (sr.sprite) {
-			s = sr.sprite.name;
+			spriteName = sr.sprite.name;
 		} else {
-			s = string.Empty;
+			spriteName = string.Empty;
 		}
 		Handle ();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		if (sr.sprite && sr.sprite.name != s) {
-			s = sr.sprite.name;
+		if (sr.sprite && sr.sprite.name != spriteName) {
+			spriteName = sr.sprite.name;
 			Handle ();
 		}
 	}
